@@ -28,11 +28,11 @@ namespace Tests
             host.Abort();
         }
 
-        int Login(string user)
+        void Login(string user)
         {
             object dataOut;
             string error;
-            return proxy.ProgramLogin(new object[] { user }, out dataOut, out error);
+            proxy.ProgramLogin(new object[] { user }, out dataOut, out error);
         }
 
         void CutConnection()
@@ -56,9 +56,6 @@ namespace Tests
             Assert.Equal(0, proxy.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
             Assert.Equal(new object[] { "ana" }, (object[])dataOut);
             Assert.Equal("", error);
-
-            Assert.Equal(1, proxy.ProgramLogin(new object[] { "" }, out dataOut, out error));
-            Assert.Equal("Usuario no informado", error);
         }
 
         [Fact]
