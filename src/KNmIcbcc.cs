@@ -606,6 +606,11 @@ namespace KNmIcbccBD
             // The arguments are saved before the channel is built so later reconnects reuse them.
             g_valueA = valueA;
             g_valueB = valueB;
+            // The channel being replaced, often faulted after a reconnect, is aborted so it isn't left open.
+            if (this.com != null)
+            {
+                ((System.ServiceModel.IClientChannel)this.com).Abort();
+            }
             com = new ServiceWrapper<ServiceReference.IKNmIcbccWCF>(valueA, valueB).Channel;   
         }
 

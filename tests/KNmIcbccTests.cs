@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Threading;
@@ -231,9 +232,11 @@ namespace Tests
         public void ConnectionCut_RetryingCallsLogInAgain()
         {
             Login("ana");
+            ICommunicationObject oldChannel = (ICommunicationObject)typeof(KNmIcbcc).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy);
             CutConnection();
             object param = "";
             Assert.Equal("clientes@/ana:  ()", GetRecords("clientes", "", ref param));
+            Assert.Equal(CommunicationState.Closed, oldChannel.State);
 
             CutConnection();
             object dataOut;
