@@ -9,7 +9,7 @@ namespace KNmIcbccBD
     #region //Encabezado CLASS Interna.
 
     /// <summary>
-    /// COM-visible proxy that forwards each call to the WCF channel in com and turns WCF faults
+    /// COM-visible proxy that forwards each call to the WCF channel and turns WCF faults
     /// into COMException so COM callers see an HRESULT error. Some methods reconnect and retry once
     /// on CommunicationException or TimeoutException; the others report the timeout text instead.
     /// </summary>
@@ -23,9 +23,9 @@ namespace KNmIcbccBD
         /// Created only by Set_Appserver; every other member assumes Set_Appserver has run, or the
         /// call fails with a NullReferenceException wrapped in a COMException.
         /// </summary>
-        ServiceReference.IKNmIcbccWCF com;
+        ServiceReference.IKNmIcbccWCF channel;
 
-        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         /// <summary>
         /// Last login input saved by ProgramLogin so InicializaServer can log in again after a
@@ -41,9 +41,9 @@ namespace KNmIcbccBD
         /// Connection arguments saved by Set_Appserver and reused by InicializaServer to rebuild
         /// the channel.
         /// </summary>
-        string g_valueA;
+        string g_server;
 
-        string g_valueB;
+        string g_service;
 
         #region INTERFACE WCF WEB
 
@@ -54,7 +54,7 @@ namespace KNmIcbccBD
         {
             try
             {
-                object objIcbcc = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object objIcbcc = this.channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 if (objIcbcc == null)
                 {
                     // COM callers get DBNull rather than a null reference when the server returns
@@ -77,7 +77,7 @@ namespace KNmIcbccBD
                 // call throws, that exception goes straight to the caller unwrapped, because it is
                 // raised inside the catch block.
                 InicializaServer();
-                object objIcbcc = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object objIcbcc = this.channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 if (objIcbcc == null)
                 {
                     return System.DBNull.Value;
@@ -90,7 +90,7 @@ namespace KNmIcbccBD
             catch (System.TimeoutException)
             {
                 InicializaServer();
-                object objIcbcc = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object objIcbcc = this.channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 if (objIcbcc == null)
                 {
                     return System.DBNull.Value;
@@ -141,7 +141,7 @@ namespace KNmIcbccBD
 
             try  
             {
-                object objIcbcc = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
+                object objIcbcc = this.channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
                 // On return Params is reset to "", so the caller never gets back the array the
                 // server may have changed.
                 Params = "";
@@ -154,14 +154,14 @@ namespace KNmIcbccBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object objIcbcc = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
+                object objIcbcc = this.channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
                 Params = "";
                 return objIcbcc;
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
-                object objIcbcc = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
+                object objIcbcc = this.channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
                 Params = "";
                 return objIcbcc;
             }
@@ -190,7 +190,7 @@ namespace KNmIcbccBD
 
             try
             {
-                object objIcbcc = this.com.AS_DataRequest(ProviderName, arrParams);
+                object objIcbcc = this.channel.AS_DataRequest(ProviderName, arrParams);
 
                 return objIcbcc;
             }
@@ -201,14 +201,14 @@ namespace KNmIcbccBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object objIcbcc = this.com.AS_DataRequest(ProviderName, arrParams);
+                object objIcbcc = this.channel.AS_DataRequest(ProviderName, arrParams);
                 return objIcbcc;
             }
             catch (System.TimeoutException ex)
             {
                 // Unlike AS_ApplyUpdates and AS_GetRecords, a timeout here does not retry; the
                 // caller gets the type name followed by the inactivity text.
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -221,7 +221,7 @@ namespace KNmIcbccBD
         {
             try
             {
-                return this.com.AS_GetProviderNames();
+                return this.channel.AS_GetProviderNames();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -230,11 +230,11 @@ namespace KNmIcbccBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return this.com.AS_GetProviderNames();
+                return this.channel.AS_GetProviderNames();
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -247,7 +247,7 @@ namespace KNmIcbccBD
         {
             try
             {
-                return this.com.AS_GetParams(ProviderName, ref OwnerData);
+                return this.channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -256,11 +256,11 @@ namespace KNmIcbccBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return this.com.AS_GetParams(ProviderName, ref OwnerData);
+                return this.channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -273,7 +273,7 @@ namespace KNmIcbccBD
         {
             try
             {
-                return this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return this.channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -282,11 +282,11 @@ namespace KNmIcbccBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return this.channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -299,7 +299,7 @@ namespace KNmIcbccBD
         {
             try
             {
-                this.com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+                this.channel.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -313,7 +313,7 @@ namespace KNmIcbccBD
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -332,7 +332,7 @@ namespace KNmIcbccBD
 
                 object[] pData_in = (object[])p_data_in;
                 object[] pdataOut;
-                int result = this.com.ProgramLogin(pData_in, out pdataOut, out p_txtError);
+                int result = this.channel.ProgramLogin(pData_in, out pdataOut, out p_txtError);
                 p_data_out = (object)pdataOut;
                
                 return result;
@@ -383,7 +383,7 @@ namespace KNmIcbccBD
             {
                
                 object[] pdataOut;
-                int result = this.com.Generic(pData_in, out pdataOut);
+                int result = this.channel.Generic(pData_in, out pdataOut);
                 pDataOUT = (object)pdataOut;
                 
                 return result;
@@ -396,11 +396,11 @@ namespace KNmIcbccBD
             {
                 // Generic does not reconnect; connection loss and timeout both give the type name
                 // followed by the inactivity text.
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -413,7 +413,7 @@ namespace KNmIcbccBD
         {
             try
            {
-                return this.com.BuscarFechaServidor();
+                return this.channel.BuscarFechaServidor();
            }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -421,11 +421,11 @@ namespace KNmIcbccBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  "+ Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  "+ InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -438,7 +438,7 @@ namespace KNmIcbccBD
         {
             try
             {
-                this.com.ActualizarSalidas(pStCodProg);
+                this.channel.ActualizarSalidas(pStCodProg);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -446,11 +446,11 @@ namespace KNmIcbccBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -466,7 +466,7 @@ namespace KNmIcbccBD
             {
                 object[] pArrPrograma_in = (object[])pArrPrograma;
                 object[] pdataOut;
-                this.com.BuscarPathProgramaArreglo(pArrPrograma_in, pStParams, pStTipUsua, pStCodUsua, out pdataOut);
+                this.channel.BuscarPathProgramaArreglo(pArrPrograma_in, pStParams, pStTipUsua, pStCodUsua, out pdataOut);
                 pDataOUT = (object)pdataOut; 
             }
             catch (System.ServiceModel.FaultException ex)
@@ -475,11 +475,11 @@ namespace KNmIcbccBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -495,7 +495,7 @@ namespace KNmIcbccBD
                 {
                     object[] pData_in = (object[])pDataIN;
                     int result;
-                    result = this.com.GenerarRMT(pData_in);
+                    result = this.channel.GenerarRMT(pData_in);
                     return result;
                 }
                 catch (System.ServiceModel.FaultException ex)
@@ -504,11 +504,11 @@ namespace KNmIcbccBD
                 }
                 catch (System.ServiceModel.CommunicationException ex)
                 {
-                    throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                    throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
                 }
                 catch (System.TimeoutException ex)
                 {
-                    throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                    throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
                 }
                 catch (Exception ex)
                 {
@@ -522,7 +522,7 @@ namespace KNmIcbccBD
             try
             {
                 object[] pData_in = (object[])pDataIN;
-                this.com.AsignaEmpresa(pData_in);
+                this.channel.AsignaEmpresa(pData_in);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -530,11 +530,11 @@ namespace KNmIcbccBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (System.TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + InactivityMessage);
             }
             catch (Exception ex)
             {
@@ -550,7 +550,7 @@ namespace KNmIcbccBD
                 object[] pData_in = (object[])pDataIN;
                 object[] pdataOut;
                 int result;
-                result = this.com.EjecutarSQL(pData_in, out pdataOut, out pStError);
+                result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
                 pDataOUT = (object)pdataOut;
                 return result;
             }
@@ -567,7 +567,7 @@ namespace KNmIcbccBD
                 object[] pData_in = (object[])pDataIN;
                 object[] pdataOut;
                 int result;
-                result = this.com.EjecutarSQL(pData_in, out pdataOut, out pStError);
+                result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
                 pDataOUT = (object)pdataOut;
                 return result;
             }
@@ -578,7 +578,7 @@ namespace KNmIcbccBD
                 object[] pData_in = (object[])pDataIN;
                 object[] pdataOut;
                 int result;
-                result = this.com.EjecutarSQL(pData_in, out pdataOut, out pStError);
+                result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
                 pDataOUT = (object)pdataOut;
                 return result;
             }
@@ -593,7 +593,7 @@ namespace KNmIcbccBD
         // Inicializa Server
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_server, g_service);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
@@ -604,14 +604,14 @@ namespace KNmIcbccBD
         public void Set_Appserver(string valueA, string valueB)
         {
             // The arguments are saved before the channel is built so later reconnects reuse them.
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_server = valueA;
+            g_service = valueB;
             // The channel being replaced, often faulted after a reconnect, is aborted so it isn't left open.
-            if (this.com != null)
+            if (this.channel != null)
             {
-                ((System.ServiceModel.IClientChannel)this.com).Abort();
+                ((System.ServiceModel.IClientChannel)this.channel).Abort();
             }
-            com = new ServiceWrapper<ServiceReference.IKNmIcbccWCF>(valueA, valueB).Channel;   
+            channel = new ServiceWrapper<ServiceReference.IKNmIcbccWCF>(valueA, valueB).Channel;   
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
@@ -624,16 +624,16 @@ namespace KNmIcbccBD
         #region "SubProgramas internas de la Clase"
         public void Dispose() 
         {
-            if (this.com != null)
+            if (this.channel != null)
             {
                 // A faulted channel can only be aborted; calling Close on it would throw.
-                if (((System.ServiceModel.IClientChannel)this.com).State == System.ServiceModel.CommunicationState.Faulted)
+                if (((System.ServiceModel.IClientChannel)this.channel).State == System.ServiceModel.CommunicationState.Faulted)
                 {
-                    ((System.ServiceModel.IClientChannel)this.com).Abort();
+                    ((System.ServiceModel.IClientChannel)this.channel).Abort();
                 }
                 else
                 {
-                    ((System.ServiceModel.ICommunicationObject)((System.ServiceModel.IClientChannel)this.com)).Close();
+                    ((System.ServiceModel.ICommunicationObject)((System.ServiceModel.IClientChannel)this.channel)).Close();
                 }
             }
         }

@@ -232,7 +232,7 @@ namespace Tests
         public void ConnectionCut_RetryingCallsLogInAgain()
         {
             Login("ana");
-            ICommunicationObject oldChannel = (ICommunicationObject)typeof(KNmIcbcc).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy);
+            ICommunicationObject oldChannel = (ICommunicationObject)typeof(KNmIcbcc).GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy);
             CutConnection();
             object param = "";
             Assert.Equal("clientes@/ana:  ()", GetRecords("clientes", "", ref param));
