@@ -333,7 +333,7 @@ namespace KNmIcbccBD
                 object[] pData_in = (object[])p_data_in;
                 object[] pdataOut;
                 int result = this.channel.ProgramLogin(pData_in, out pdataOut, out p_txtError);
-                p_data_out = (object)pdataOut;
+                p_data_out = pdataOut;
                
                 return result;
             }
@@ -346,14 +346,14 @@ namespace KNmIcbccBD
                 
                 // Connection loss or timeout during login does not throw: the caller gets 0,
                 // p_data_out = 0 and the exception text in p_txtError.
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = ex.Message;
                 return 0;
             }
             catch (System.TimeoutException ex)
             {
                 
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError =ex.Message;
                 return 0;
             }
@@ -384,7 +384,7 @@ namespace KNmIcbccBD
                
                 object[] pdataOut;
                 int result = this.channel.Generic(pData_in, out pdataOut);
-                pDataOUT = (object)pdataOut;
+                pDataOUT = pdataOut;
                 
                 return result;
             }
@@ -467,7 +467,7 @@ namespace KNmIcbccBD
                 object[] pArrPrograma_in = (object[])pArrPrograma;
                 object[] pdataOut;
                 this.channel.BuscarPathProgramaArreglo(pArrPrograma_in, pStParams, pStTipUsua, pStCodUsua, out pdataOut);
-                pDataOUT = (object)pdataOut; 
+                pDataOUT = pdataOut; 
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -551,7 +551,7 @@ namespace KNmIcbccBD
                 object[] pdataOut;
                 int result;
                 result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
-                pDataOUT = (object)pdataOut;
+                pDataOUT = pdataOut;
                 return result;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -568,7 +568,7 @@ namespace KNmIcbccBD
                 object[] pdataOut;
                 int result;
                 result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
-                pDataOUT = (object)pdataOut;
+                pDataOUT = pdataOut;
                 return result;
             }
             catch (System.TimeoutException)
@@ -579,7 +579,7 @@ namespace KNmIcbccBD
                 object[] pdataOut;
                 int result;
                 result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
-                pDataOUT = (object)pdataOut;
+                pDataOUT = pdataOut;
                 return result;
             }
             catch (Exception ex)
@@ -633,7 +633,7 @@ namespace KNmIcbccBD
                 }
                 else
                 {
-                    ((System.ServiceModel.ICommunicationObject)((System.ServiceModel.IClientChannel)this.channel)).Close();
+                    ((System.ServiceModel.IClientChannel)this.channel).Close();
                 }
             }
         }
