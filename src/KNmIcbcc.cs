@@ -190,9 +190,7 @@ namespace KNmIcbccBD
 
             try
             {
-                object objIcbcc = this.channel.AS_DataRequest(ProviderName, arrParams);
-
-                return objIcbcc;
+                return this.channel.AS_DataRequest(ProviderName, arrParams);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -201,8 +199,7 @@ namespace KNmIcbccBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object objIcbcc = this.channel.AS_DataRequest(ProviderName, arrParams);
-                return objIcbcc;
+                return this.channel.AS_DataRequest(ProviderName, arrParams);
             }
             catch (System.TimeoutException ex)
             {
@@ -494,9 +491,7 @@ namespace KNmIcbccBD
                 try
                 {
                     object[] pData_in = (object[])pDataIN;
-                    int result;
-                    result = this.channel.GenerarRMT(pData_in);
-                    return result;
+                    return this.channel.GenerarRMT(pData_in);
                 }
                 catch (System.ServiceModel.FaultException ex)
                 {
@@ -549,8 +544,7 @@ namespace KNmIcbccBD
             {
                 object[] pData_in = (object[])pDataIN;
                 object[] pdataOut;
-                int result;
-                result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
+                int result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
                 pDataOUT = pdataOut;
                 return result;
             }
@@ -566,8 +560,7 @@ namespace KNmIcbccBD
                 //Llamado a la funcion  
                 object[] pData_in = (object[])pDataIN;
                 object[] pdataOut;
-                int result;
-                result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
+                int result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
                 pDataOUT = pdataOut;
                 return result;
             }
@@ -577,8 +570,7 @@ namespace KNmIcbccBD
                 //Llamado a la funcion  
                 object[] pData_in = (object[])pDataIN;
                 object[] pdataOut;
-                int result;
-                result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
+                int result = this.channel.EjecutarSQL(pData_in, out pdataOut, out pStError);
                 pDataOUT = pdataOut;
                 return result;
             }
